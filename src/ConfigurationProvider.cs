@@ -1,19 +1,24 @@
 using System;
+using System.IO;
 using Newtonsoft.Json;
 
 namespace DPSCli
 {
     /// <summary>
     /// Stores the whole configuration as one JSON string in the user-level environment variable
-    /// "DPS".
+    /// "DPS". Outside Windows, where .NET ignores the User target, the same JSON goes to the file
+    /// ".dps" in the user's home folder (HOME).
     /// </summary>
     public class ConfigurationProvider
     {
         private const string Key = "DPS";
 
+        private static string FilePath => Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? string.Empty, ".dps");
+
         public void Clear()
         {
             Environment.SetEnvironmentVariable(Key, null, EnvironmentVariableTarget.User);
+            if (!OperatingSystem.IsWindows()) File.Delete(FilePath);
         }
 
         public void ClearLoginData()
@@ -34,6 +39,7 @@ namespace DPSCli
         public Configuration Get()
         {
             string json = Environment.GetEnvironmentVariable(Key, EnvironmentVariableTarget.User);
+            if (!OperatingSystem.IsWindows() && File.Exists(FilePath)) json = File.ReadAllText(FilePath);
 
             if (string.IsNullOrWhiteSpace(json))
                 return new Configuration();
@@ -53,6 +59,7 @@ namespace DPSCli
             var json = JsonConvert.SerializeObject(variables);
 
             Environment.SetEnvironmentVariable(Key, json, EnvironmentVariableTarget.User);
+            if (!OperatingSystem.IsWindows()) File.WriteAllText(FilePath, json);
         }
 
         /// <summary>
@@ -79,9 +86,7 @@ namespace DPSCli
             options.SessionKey = options.SessionKey ?? environment.SessionKey;
             options.UserID = options.UserID ?? environment.UserID;
 
-            // This overwrites the whole stored configuration, so Server, VaultID and TokenID are
-            // dropped and only SessionKey and UserID remain.
-            Set(new Configuration
+            Update(new Configuration
             {
                 SessionKey = options.SessionKey,
                 UserID = options.UserID

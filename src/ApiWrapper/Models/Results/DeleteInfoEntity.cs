@@ -1,0 +1,6 @@
+namespace DPSCli.ApiWrapper.Models.Results
+{
+    public class DeleteInfoEntity : BaseResultEntity
+    {
+    }
+}

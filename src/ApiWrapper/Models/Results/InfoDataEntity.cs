@@ -1,0 +1,7 @@
+namespace DPSCli.ApiWrapper.Models.Results
+{
+    public class InfoDataEntity<T> : BaseResultEntity
+    {
+        public T Data { get; set; }
+    }
+}

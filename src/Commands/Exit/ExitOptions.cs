@@ -1,0 +1,9 @@
+using CommandLine;
+
+namespace DPSCli.Commands.Exit
+{
+    [Verb("exit", HelpText = "Ends the interactive prompt.")]
+    public class ExitOptions : BaseOptions
+    {
+    }
+}
