@@ -62,8 +62,8 @@ namespace DPSCli
             CliOutput.Prompt();
 
             // Input is split on single spaces only, so quoted arguments with spaces are split
-            // apart.
-            while (HandleActions(Console.ReadLine().Split(' ')))
+            // apart. The end of input ends the loop as 'exit' does.
+            while (HandleActions((Console.ReadLine() ?? "exit").Split(' ')))
             {
                 CliOutput.EmptyLine();
                 CliOutput.Prompt();

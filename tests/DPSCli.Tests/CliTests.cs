@@ -78,6 +78,10 @@ namespace DPSCli.Tests
 
             Assert.Equal(4, Regex.Matches(output, "DPS> ").Count);
             Assert.Equal("http://example.test", new ConfigurationProvider().Get().Server);
+
+            // The end of input ends the prompt too.
+            Console.SetIn(new StringReader("config\n"));
+            Assert.Contains("http://example.test", Run());
         }
 
         [Fact]

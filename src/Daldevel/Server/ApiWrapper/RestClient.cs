@@ -29,7 +29,7 @@ namespace Daldevel.Server.ApiWrapper
             }
         }
 
-        protected const string Accept = "Accept-application/json";
+        protected const string Accept = "application/json";
         protected const string Content = "text/json";
         protected const string DELETE = "DELETE";
         protected const string GET = "GET";
