@@ -1,4 +1,3 @@
-using DPSCli.Commands;
 using DPSCli.Commands.Configuration;
 using DPSCli.Commands.Exit;
 using DPSCli.Commands.GetCredentials;
@@ -7,7 +6,6 @@ using DPSCli.Commands.Logout;
 using DPSCli.Commands.SetCredentials;
 using System;
 using CommandLine;
-using DPS.Cli.Commands;
 
 namespace DPSCli
 {
@@ -43,7 +41,7 @@ namespace DPSCli
                     (GetCredentialsOptions options) => new GetCredentialsCommand(options).Execute(),
                     (SetCredentialsOptions options) => new SetCredentialsCommand(options).Execute(),
                     (LogoutOptions options) => new LogoutCommand(options).Execute(),
-                    (ExitOptions options) => new Commands.Logout.ExitCommand(options).Execute(),
+                    (ExitOptions options) => new ExitCommand(options).Execute(),
                     err => 1);
 
             return result != -1;

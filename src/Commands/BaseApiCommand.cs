@@ -4,7 +4,7 @@ using DPS.Cli.Commands;
 
 namespace DPSCli.Commands
 {
-    public abstract class BaseApiCommand<T> : DPS.Cli.Commands.BaseCommand<T> where T : BaseOptions, new()
+    public abstract class BaseApiCommand<T> : BaseCommand<T> where T : BaseOptions, new()
     {
         protected BaseApiCommand(BaseOptions options) : base(options)
         {
