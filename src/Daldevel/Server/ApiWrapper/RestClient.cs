@@ -318,9 +318,7 @@ namespace Daldevel.Server.ApiWrapper
             using (var streamWriter = new StreamWriter(request.GetRequestStream()))
                 PrepareBodyObject(putObject, streamWriter);
 
-            var output = (HttpWebResponse)request.GetResponse();
-
-            return output;
+            return (HttpWebResponse)request.GetResponse();
         }
 
         /// <summary>
